@@ -1,0 +1,24 @@
+using System;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+
+namespace NavigationIdentitySPA.Views.Account
+{
+    public partial class ExternalLoginsList : System.Web.UI.UserControl
+    {
+        protected void Control_CallingDataMethods(object sender, CallingDataMethodsEventArgs e)
+        {
+            e.DataMethodsObject = new Controllers.AccountController();
+        }
+
+        /// <summary>
+        /// Registered for a full postback, so this provider button bypasses the partial-page
+        /// update.
+        /// </summary>
+        protected void LoginButton_Load(object sender, EventArgs e)
+        {
+            ScriptManager.GetCurrent(this.Page).RegisterPostBackControl((Button)sender);
+        }
+    }
+}
