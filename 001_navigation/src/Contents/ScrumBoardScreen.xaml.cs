@@ -22,6 +22,36 @@ namespace navigation.Contents
         public ScrumBoardScreen()
         {
             InitializeComponent();
+            // The rows are built again each time the board is shown, so they follow the sprint backlog.
+            IsVisibleChanged += (sender, e) => { if (IsVisible) AddStoryRows(); };
+        }
+
+        /// <summary>
+        /// One row a story of ScrumBoardItems, with its tasks in their three columns.
+        /// </summary>
+        private void AddStoryRows()
+        {
+            sp.Children.Clear();
+            foreach (UserStory story in ScrumBoardItems)
+            {
+                sp.Children.Add(new StoryBoardItem
+                {
+                    StoryName = story.StoryName,
+                    PlannedItems = story.Planned,
+                    InProgressItems = story.InProgress,
+                    DoneItems = story.Done
+                });
+            }
+        }
+
+        /// <summary>
+        /// Shows the column's LibraryStack in place of its list box, or the list box again.
+        /// </summary>
+        private static void SwitchColumn(UIElement listBox, UIElement stack)
+        {
+            bool showStack = listBox.Visibility == Visibility.Visible;
+            listBox.Visibility = showStack ? Visibility.Collapsed : Visibility.Visible;
+            stack.Visibility = showStack ? Visibility.Visible : Visibility.Collapsed;
         }
 
         /// <summary>
@@ -37,17 +67,17 @@ namespace navigation.Contents
 
         private void PlannedButton_Click(object sender, RoutedEventArgs e)
         {
-
+            foreach (StoryBoardItem row in sp.Children) SwitchColumn(row.PlannedListBox, row.PlannedStack);
         }
 
         private void InProgressButton_Click(object sender, RoutedEventArgs e)
         {
-
+            foreach (StoryBoardItem row in sp.Children) SwitchColumn(row.InProgressListBox, row.InProgressStack);
         }
 
         private void DoneButton_Click(object sender, RoutedEventArgs e)
         {
-
+            foreach (StoryBoardItem row in sp.Children) SwitchColumn(row.DoneListBox, row.DoneStack);
         }
     }
 

@@ -62,6 +62,8 @@ namespace navigation.Contents
         public StoryBoardItem()
         {
             InitializeComponent();
+            // The drags started here raise TargetChanged on their list box, which bubbles up to here.
+            SurfaceDragDrop.AddTargetChangedHandler(this, OnTargetChanged);
         }
         
         /// <summary>
