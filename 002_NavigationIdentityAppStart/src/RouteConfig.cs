@@ -9,7 +9,11 @@ namespace NavigationIdentity.App_Start
         {
             // Friendly address the cookie middleware's LoginPath points at; both strings must
             // change together.
-            routes.MapPageRoute("login", "Authentication/Login", "~/Views/Account/Login.aspx");
+            routes.MapPageRoute("login", "Authentication/Login", "~/Views/Shared/Index.aspx", false,
+                new RouteValueDictionary { { "view", "Login" } });
+            // The single page's own address; "/" opens the Home view.
+            routes.MapPageRoute("view", "{view}", "~/Views/Shared/Index.aspx", false,
+                new RouteValueDictionary { { "view", "Home" } });
         }
     }
 }

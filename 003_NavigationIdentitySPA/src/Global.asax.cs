@@ -2,13 +2,19 @@ using System;
 using System.Security;
 using System.Web;
 using System.Web.Security;
+using System.Web.Routing;
 using System.Web.SessionState;
 using Navigation;
+using NavigationIdentity.App_Start;
 
 namespace NavigationIdentitySPA
 {
     public class Global : System.Web.HttpApplication
     {
+        protected void Application_Start(object sender, EventArgs e)
+        {
+            RouteConfig.RegisterRoutes(RouteTable.Routes);
+        }
 
         /// <summary>
         /// Only a SecurityException leads to the redirect; all other errors are left alone.

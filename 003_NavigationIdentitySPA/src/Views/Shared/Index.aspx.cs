@@ -2,6 +2,7 @@ using System;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
+using Navigation;
 
 namespace NavigationIdentitySPA.Views.Shared
 {
@@ -13,6 +14,16 @@ namespace NavigationIdentitySPA.Views.Shared
         protected void Control_CallingDataMethods(object sender, System.Web.UI.WebControls.CallingDataMethodsEventArgs e)
         {
             e.DataMethodsObject = new Controllers.AccountController();
+        }
+
+        /// <summary>
+        /// The menu's link to a view of this page.
+        /// </summary>
+        protected string ViewLink(string view)
+        {
+            NavigationData data = new NavigationData();
+            data.Add("view", view);
+            return StateController.GetRefreshLink(data);
         }
     }
 }

@@ -1,0 +1,9 @@
+namespace NavigationIdentitySPA.Controllers
+{
+    /// <summary>
+    /// The data methods of the account views.
+    /// </summary>
+    public class AccountController
+    {
+    }
+}

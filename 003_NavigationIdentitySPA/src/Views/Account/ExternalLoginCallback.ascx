@@ -1,0 +1,1 @@
+<%@ Control Language="C#" AutoEventWireup="true" CodeBehind="ExternalLoginCallback.ascx.cs" Inherits="NavigationIdentitySPA.Views.Account.ExternalLoginCallback" %>

@@ -1,0 +1,1 @@
+<%@ Control Language="C#" AutoEventWireup="true" CodeBehind="RemoveAccountList.ascx.cs" Inherits="NavigationIdentitySPA.Views.Account.RemoveAccountList" %>
