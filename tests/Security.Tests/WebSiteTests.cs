@@ -18,34 +18,6 @@ namespace Security.Tests
             RouteConfig.RegisterRoutes(RouteTable.Routes);
         }
 
-        private class TestRequest : HttpRequestBase
-        {
-            private readonly string path;
-            public TestRequest(string path) { this.path = path; }
-            public override string AppRelativeCurrentExecutionFilePath { get { return "~" + path; } }
-            public override string PathInfo { get { return ""; } }
-            public override string ApplicationPath { get { return "/"; } }
-        }
-
-        private class TestResponse : HttpResponseBase
-        {
-            public override string RedirectLocation { get; set; }
-            public override string ApplyAppPathModifier(string virtualPath) { return virtualPath; }
-            public override void Redirect(string url) { RedirectLocation = url; }
-        }
-
-        /// <summary>
-        /// The parts of a request that routing reads, without a web host.
-        /// </summary>
-        private class TestContext : HttpContextBase
-        {
-            private readonly HttpRequestBase request;
-            private readonly HttpResponseBase response = new TestResponse();
-            public TestContext(string path) { request = new TestRequest(path); }
-            public override HttpRequestBase Request { get { return request; } }
-            public override HttpResponseBase Response { get { return response; } }
-        }
-
         private class TestGlobal : Global
         {
             public void RaiseError(HttpContext context)
@@ -124,7 +96,7 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void SiteServesTheSinglePage()
+        public async System.Threading.Tasks.Task SiteServesTheSinglePage()
         {
             var site = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "..", "003_NavigationIdentitySPA");
             Process.Start("bash", Path.Combine(site, "serve")).WaitForExit();
@@ -134,9 +106,9 @@ namespace Security.Tests
                 {
                     foreach (var path in new[] { "/", "/Authentication/Login" })
                     {
-                        var response = client.GetAsync("http://127.0.0.1:8080" + path).Result;
+                        var response = await client.GetAsync("http://127.0.0.1:8080" + path);
                         Assert.Equal(System.Net.HttpStatusCode.OK, response.StatusCode);
-                        Assert.Contains("id=\"form1\"", response.Content.ReadAsStringAsync().Result);
+                        Assert.Contains("id=\"form1\"", await response.Content.ReadAsStringAsync());
                     }
                 }
             }
