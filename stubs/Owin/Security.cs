@@ -125,7 +125,7 @@ namespace Microsoft.Owin.Security.Cookies
                 var claims = new List<Claim>();
                 for (int count = reader.ReadInt32(); count > 0; count--)
                 {
-                    claims.Add(new Claim(reader.ReadString(), reader.ReadString()));
+                    claims.Add(new Claim(reader.ReadString(), reader.ReadString(), ClaimValueTypes.String, reader.ReadString()));
                 }
                 return new ClaimsIdentity(claims, Description.AuthenticationType);
             }
@@ -148,6 +148,7 @@ namespace Microsoft.Owin.Security.Cookies
             {
                 writer.Write(claim.Type);
                 writer.Write(claim.Value);
+                writer.Write(claim.Issuer);
             }
             var cookie = new HttpCookie(cookieName, Convert.ToBase64String(MachineKey.Protect(data.ToArray(), cookieName))) { HttpOnly = true };
             if (properties != null && properties.IsPersistent)

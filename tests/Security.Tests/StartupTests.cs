@@ -1,14 +1,13 @@
 using System.Security.Claims;
 using System.Web;
 using Microsoft.Owin.Host.SystemWeb;
-using NavigationIdentity.App_Start;
 using Xunit;
 
 namespace Security.Tests
 {
     public class StartupTests
     {
-        private readonly OwinPipeline app = OwinPipeline.Build(typeof(Startup).FullName);
+        private readonly OwinPipeline app = Site.Pipeline;
 
         [Fact]
         public void RefusedAnonymousRequestGoesToLoginPath()

@@ -5,7 +5,6 @@ using System.Net.Http;
 using System.Security;
 using System.Web;
 using System.Web.Routing;
-using NavigationIdentity.App_Start;
 using NavigationIdentitySPA;
 using Xunit;
 
@@ -13,11 +12,6 @@ namespace Security.Tests
 {
     public class WebSiteTests
     {
-        static WebSiteTests()
-        {
-            RouteConfig.RegisterRoutes(RouteTable.Routes);
-        }
-
         private class TestGlobal : Global
         {
             public void RaiseError(HttpContext context)
@@ -27,25 +21,13 @@ namespace Security.Tests
             }
         }
 
-        /// <summary>
-        /// A request to path, routed by the site's routes, as the current request.
-        /// </summary>
-        internal static HttpContext Request(string path)
-        {
-            var context = new HttpContext(new HttpRequest("", "http://localhost" + path, ""), new HttpResponse(new StringWriter()));
-            var routed = new TestContext(path);
-            context.Request.RequestContext.HttpContext = routed;
-            context.Request.RequestContext.RouteData = RouteTable.Routes.GetRouteData(routed);
-            HttpContext.Current = context;
-            return context;
-        }
-
         [Theory]
         [InlineData("/Authentication/Login", "Login")]
         [InlineData("/", "Home")]
         public void RoutesOpenTheSinglePage(string path, string view)
         {
-            var route = RouteTable.Routes.GetRouteData(new TestContext(path));
+            Site.Request(path);
+            var route = HttpContext.Current.Request.RequestContext.RouteData;
             Assert.Equal("~/Views/Shared/Index.aspx", ((PageRouteHandler)route.RouteHandler).VirtualPath);
             Assert.Equal(view, route.Values["view"]);
         }
@@ -75,24 +57,26 @@ namespace Security.Tests
         [InlineData(true)]
         public void SecurityErrorGoesToLoginWithReturnUrl(bool wrapped)
         {
-            var context = Request("/Manage");
+            var routed = Site.Request("/Manage");
+            var context = HttpContext.Current;
             Exception error = new SecurityException();
             context.AddError(wrapped ? new HttpUnhandledException("failed", error) : error);
 
             new TestGlobal().RaiseError(context);
 
-            Assert.Equal("/Authentication/Login?ReturnUrl=%2FManage", context.Request.RequestContext.HttpContext.Response.RedirectLocation);
+            Assert.Equal("/Authentication/Login?ReturnUrl=%2FManage", routed.Response.RedirectLocation);
         }
 
         [Fact]
         public void OtherErrorsAreLeftAlone()
         {
-            var context = Request("/Manage");
+            var routed = Site.Request("/Manage");
+            var context = HttpContext.Current;
             context.AddError(new InvalidOperationException());
 
             new TestGlobal().RaiseError(context);
 
-            Assert.Null(context.Request.RequestContext.HttpContext.Response.RedirectLocation);
+            Assert.Null(routed.Response.RedirectLocation);
         }
 
         [Fact]

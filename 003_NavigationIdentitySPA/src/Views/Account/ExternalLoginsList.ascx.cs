@@ -20,5 +20,13 @@ namespace NavigationIdentitySPA.Views.Account
         {
             ScriptManager.GetCurrent(this.Page).RegisterPostBackControl((Button)sender);
         }
+
+        /// <summary>
+        /// A provider button's click challenges that provider.
+        /// </summary>
+        protected void LoginButton_Command(object sender, CommandEventArgs e)
+        {
+            new Controllers.AccountController().ExternalLogin((string)e.CommandArgument);
+        }
     }
 }

@@ -15,6 +15,12 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager runat="server" />
+        <asp:FormView runat="server" ItemType="System.Security.Principal.IIdentity"
+            SelectMethod="GetUser" DeleteMethod="LogOff" OnCallingDataMethods="Control_CallingDataMethods">
+            <ItemTemplate>
+                Hello, <%# Eval("Name") %>! <asp:LinkButton runat="server" CommandName="Delete" Text="Log off" />
+            </ItemTemplate>
+        </asp:FormView>
         <ul>
             <li><a href="<%= ViewLink("Home") %>">Home</a></li>
             <li><a href="<%= ViewLink("About") %>">About</a></li>
