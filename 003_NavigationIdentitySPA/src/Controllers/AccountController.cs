@@ -54,6 +54,7 @@ namespace NavigationIdentitySPA.Controllers
             }
         }
 
+        // A method of its own, so that Mono, whose Page has no ModelState, meets it only under a page.
         private static ModelStateDictionary PageModelState(Page page)
         {
             return page.ModelState;
