@@ -1,6 +1,7 @@
 // Stand-in for the Navigation library: the members the web site calls. The current navigation data
 // is the current request's route values plus its query string; a refresh link is the address that
 // the site's routes give that data, with what no route takes in the query string.
+using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Web;
@@ -79,13 +80,40 @@ namespace Navigation
     }
 
     /// <summary>
-    /// Gives a data method's parameter the current navigation data item of its name.
+    /// Gives a data method's parameter the current navigation data item of its name, ignoring case.
     /// </summary>
-    public class NavigationDataAttribute : ValueProviderSourceAttribute
+    public class NavigationDataAttribute : Attribute, IValueProviderSource
     {
-        public override IValueProvider GetValueProvider(ModelBindingExecutionContext modelBindingExecutionContext)
+        public IValueProvider GetValueProvider(ModelBindingExecutionContext modelBindingExecutionContext)
         {
-            return new DictionaryValueProvider<object>(new NavigationData(true).Data, CultureInfo.CurrentCulture);
+            return new NavigationDataValueProvider(new NavigationData(true).Data);
+        }
+
+        private class NavigationDataValueProvider : IValueProvider
+        {
+            private readonly Dictionary<string, object> data;
+
+            public NavigationDataValueProvider(Dictionary<string, object> data)
+            {
+                this.data = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+                foreach (var item in data)
+                {
+                    this.data[item.Key] = item.Value;
+                }
+            }
+
+            public bool ContainsPrefix(string prefix)
+            {
+                return data.ContainsKey(prefix);
+            }
+
+            public ValueProviderResult GetValue(string key)
+            {
+                object value;
+                return data.TryGetValue(key, out value)
+                    ? new ValueProviderResult(value, System.Convert.ToString(value, CultureInfo.CurrentCulture), CultureInfo.CurrentCulture)
+                    : null;
+            }
         }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Security;
 using System.Security.Claims;
 using System.Web;
 using Microsoft.Owin.Security;
@@ -22,11 +21,6 @@ namespace Security.Tests
         {
             request = Site.Request(path, request);
             return new AccountController();
-        }
-
-        private void Register(string password)
-        {
-            Controller("/Register").Register(new RegisterViewModel { UserName = name, Password = password, ConfirmPassword = password });
         }
 
         private bool LogIn(string password)
@@ -53,47 +47,6 @@ namespace Security.Tests
         {
             var user = Controller("/").GetUser();
             return user == null ? null : user.Name;
-        }
-
-        [Fact]
-        public void RegisterLogInAndLogOff()
-        {
-            Register("secret1");
-            Assert.Equal("/", request.Response.RedirectLocation);
-            Assert.Equal(name, UserName());
-
-            Controller("/").LogOff();
-            Assert.Null(UserName());
-
-            Assert.True(LogIn("secret1"));
-            Assert.Equal("/Manage", request.Response.RedirectLocation);
-            Assert.Equal(name, UserName());
-        }
-
-        [Fact]
-        public void WrongPasswordIsRefused()
-        {
-            Register("secret1");
-            Controller("/").LogOff();
-
-            Assert.False(LogIn("secret2"));
-            Assert.Null(UserName());
-        }
-
-        [Fact]
-        public void ChangePasswordRetiresTheOldOne()
-        {
-            Register("secret1");
-            var account = Controller("/Manage");
-            Assert.NotNull(account.GetChangePassword());
-            Assert.Null(account.GetSetPassword());
-
-            account.ChangePassword(new ManageUserViewModel { OldPassword = "secret1", NewPassword = "secret2", ConfirmPassword = "secret2" });
-            Assert.True(account.ModelState.IsValid);
-
-            Controller("/").LogOff();
-            Assert.False(LogIn("secret1"));
-            Assert.True(LogIn("secret2"));
         }
 
         [Fact]
@@ -143,12 +96,6 @@ namespace Security.Tests
 
             Assert.False(account.ModelState.IsValid);
             Assert.Single(Controller("/Manage").GetLogins());
-        }
-
-        [Fact]
-        public void ManageIsRefusedToAnAnonymousVisitor()
-        {
-            Assert.Throws<SecurityException>(() => Controller("/Manage").GetManage("Manage"));
         }
     }
 

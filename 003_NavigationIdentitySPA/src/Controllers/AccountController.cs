@@ -39,7 +39,8 @@ namespace NavigationIdentitySPA.Controllers
         }
 
         /// <summary>
-        /// The page's model state, shown by its validation summary; outside a page, the controller's own.
+        /// The page's model state, shown by its validation summary; outside a page, or where Page has
+        /// none (Mono), the controller's own.
         /// </summary>
         public ModelStateDictionary ModelState
         {
@@ -48,13 +49,13 @@ namespace NavigationIdentitySPA.Controllers
                 if (modelState == null)
                 {
                     var page = HttpContext.Current.Handler as Page;
-                    modelState = page != null ? PageModelState(page) : new ModelStateDictionary();
+                    modelState = page != null && typeof(Page).GetProperty("ModelState") != null ? PageModelState(page) : new ModelStateDictionary();
                 }
                 return modelState;
             }
         }
 
-        // A method of its own, so that Mono, whose Page has no ModelState, meets it only under a page.
+        // A method of its own, so that Mono, whose Page has no ModelState, never JIT-compiles it.
         private static ModelStateDictionary PageModelState(Page page)
         {
             return page.ModelState;
