@@ -128,7 +128,8 @@ namespace navigation.Contents
             e.Handled = cursor != null;
 
             // Hide the drag source
-            element.Visibility = Visibility.Hidden;
+            if (cursor != null)
+                element.Visibility = Visibility.Hidden;
 
         }
 
@@ -187,7 +188,7 @@ namespace navigation.Contents
             foreach (UserStory item in ProductBacklog.Items)
             {
                 SurfaceListBoxItem container = (SurfaceListBoxItem)ProductBacklog.ItemContainerGenerator.ContainerFromItem(item);
-                if (container.Visibility == Visibility.Hidden)
+                if (container != null && container.Visibility == Visibility.Hidden)
                     container.Visibility = Visibility.Visible;
             }
         }
@@ -488,7 +489,7 @@ namespace navigation.Contents
             foreach (UserStory item in SprintBacklog.Items)
             {
                 SurfaceListBoxItem container = (SurfaceListBoxItem)SprintBacklog.ItemContainerGenerator.ContainerFromItem(item);
-                if (container.Visibility == Visibility.Hidden)
+                if (container != null && container.Visibility == Visibility.Hidden)
                     container.Visibility = Visibility.Visible;
             }
         }
@@ -534,7 +535,7 @@ namespace navigation.Contents
             for (int i = 0; i < listBox.Items.Count; i++)
             {
                 var item = GetListBoxItem(listBox, i);
-                if (isTheCursorOnTarget(item, pos))
+                if (item != null && isTheCursorOnTarget(item, pos))
                 {
                     index = i;
                     break;

@@ -132,7 +132,8 @@ namespace navigation.Contents
             // Hidden, unlike Collapsed, keeps the card's slot, so the column does not reflow under
             // the finger. The DragCanceled and DragCompleted handlers of the source column make
             // hidden containers visible again.
-            dragItem.Visibility = Visibility.Hidden;
+            if (cursor != null)
+                dragItem.Visibility = Visibility.Hidden;
         }
         private void OnDropTargetDragEnter(object sender, SurfaceDragDropEventArgs e)
         {
@@ -184,7 +185,7 @@ namespace navigation.Contents
             Console.WriteLine("cancel");
             foreach(Task t in PlannedListBox.Items){
                 SurfaceListBoxItem task = PlannedListBox.ItemContainerGenerator.ContainerFromItem(t) as SurfaceListBoxItem;
-                if (task.Visibility == Visibility.Hidden) task.Visibility = Visibility.Visible;
+                if (task != null && task.Visibility == Visibility.Hidden) task.Visibility = Visibility.Visible;
             }
         }
 
@@ -200,7 +201,7 @@ namespace navigation.Contents
             foreach (Task t in PlannedListBox.Items)
             {
                 SurfaceListBoxItem task = PlannedListBox.ItemContainerGenerator.ContainerFromItem(t) as SurfaceListBoxItem;
-                if (task.Visibility == Visibility.Hidden) task.Visibility = Visibility.Visible;
+                if (task != null && task.Visibility == Visibility.Hidden) task.Visibility = Visibility.Visible;
             }
         }
 
@@ -210,7 +211,7 @@ namespace navigation.Contents
             foreach (Task t in InProgressListBox.Items)
             {
                 SurfaceListBoxItem task = InProgressListBox.ItemContainerGenerator.ContainerFromItem(t) as SurfaceListBoxItem;
-                if (task.Visibility == Visibility.Hidden) task.Visibility = Visibility.Visible;
+                if (task != null && task.Visibility == Visibility.Hidden) task.Visibility = Visibility.Visible;
             }
         }
         private void InProgressListBox_DragCompleted(object sender, SurfaceDragCompletedEventArgs e)
@@ -222,7 +223,7 @@ namespace navigation.Contents
             foreach (Task t in InProgressListBox.Items)
             {
                 SurfaceListBoxItem task = InProgressListBox.ItemContainerGenerator.ContainerFromItem(t) as SurfaceListBoxItem;
-                if (task.Visibility == Visibility.Hidden) task.Visibility = Visibility.Visible;
+                if (task != null && task.Visibility == Visibility.Hidden) task.Visibility = Visibility.Visible;
             }
         }
     
@@ -231,7 +232,7 @@ namespace navigation.Contents
             foreach (Task t in DoneListBox.Items)
             {
                 SurfaceListBoxItem task = DoneListBox.ItemContainerGenerator.ContainerFromItem(t) as SurfaceListBoxItem;
-                if (task.Visibility == Visibility.Hidden) task.Visibility = Visibility.Visible;
+                if (task != null && task.Visibility == Visibility.Hidden) task.Visibility = Visibility.Visible;
             }
         }
         private void DoneListBox_DragCompleted(object sender, SurfaceDragCompletedEventArgs e) 
@@ -243,7 +244,7 @@ namespace navigation.Contents
             foreach (Task t in DoneListBox.Items)
             {
                 SurfaceListBoxItem task = DoneListBox.ItemContainerGenerator.ContainerFromItem(t) as SurfaceListBoxItem;
-                if (task.Visibility == Visibility.Hidden) task.Visibility = Visibility.Visible;
+                if (task != null && task.Visibility == Visibility.Hidden) task.Visibility = Visibility.Visible;
             }
         }
 
@@ -423,7 +424,7 @@ namespace navigation.Contents
             for (int i = 0; i < listBox.Items.Count; i++)
             {
                 ListBoxItem currentListBoxItem = GetListBoxItem(listBox, i);
-                if (isTheCursorOnTarget(currentListBoxItem, pos))
+                if (currentListBoxItem != null && isTheCursorOnTarget(currentListBoxItem, pos))
                 {
                     k = i;
                     break;
