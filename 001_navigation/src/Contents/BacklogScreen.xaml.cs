@@ -421,9 +421,9 @@ namespace navigation.Contents
         //scatterview deletetaskcommand
         private void SetupMenuCommand()
         {
-            // This is a class-level binding, so the delete command raised inside a BacklogScreen
-            // reaches ProcessDeleteTaskCardCommand.
-            CommandManager.RegisterClassCommandBinding(typeof(BacklogScreen), new CommandBinding(ScatterViewDeleteTaskCardCommand, ProcessDeleteTaskCardCommand));
+            // Bound on this screen, so the delete command raised inside it reaches this screen's
+            // ProcessDeleteTaskCardCommand.
+            CommandBindings.Add(new CommandBinding(ScatterViewDeleteTaskCardCommand, ProcessDeleteTaskCardCommand));
         }
         /// <summary>
         /// The parameter must be a Task or null; any other type throws on the cast. Only the canvas
