@@ -287,7 +287,7 @@ namespace navigation
         private void NavigationPanel_TouchMove(object sender, TouchEventArgs e)
         {
             // Swipe detection. Each tracked start point is compared with the current position of
-            // the finger that moved. A point counts right when that finger is more than 100 units
+            // its own finger. A point counts right when that finger is more than 100 units
             // to its right and within 50 units vertically, and counts left in the mirror case. For
             // example, start (200, 300) and now (320, 330) counts right. One point in neither zone
             // ends the check for this move.
@@ -299,26 +299,26 @@ namespace navigation
                 {
                     // only handle the known device
                     if (entry.Key != null
-                            && e.TouchDevice.GetPosition(this).X - entry.Value.X > 100d
-                           && e.TouchDevice.GetPosition(this).Y - entry.Value.Y < 50d
-                           && e.TouchDevice.GetPosition(this).Y - entry.Value.Y > -50d)
+                            && entry.Key.GetPosition(this).X - entry.Value.X > 100d
+                           && entry.Key.GetPosition(this).Y - entry.Value.Y < 50d
+                           && entry.Key.GetPosition(this).Y - entry.Value.Y > -50d)
                     {
                         right++;
                         continue;
                     }
                     if (entry.Key != null
-                            && entry.Value.X - e.TouchDevice.GetPosition(this).X > 100d 
-                           && e.TouchDevice.GetPosition(this).Y - entry.Value.Y < 50d
-                           && e.TouchDevice.GetPosition(this).Y - entry.Value.Y > -50d)
+                            && entry.Value.X - entry.Key.GetPosition(this).X > 100d 
+                           && entry.Key.GetPosition(this).Y - entry.Value.Y < 50d
+                           && entry.Key.GetPosition(this).Y - entry.Value.Y > -50d)
                     {
                         left++;
                         continue;
                     }
                     return;
                 }     
-                // A page change needs exactly three points in one direction and none in the other.
+                // A page change needs at least three points in one direction and none in the other.
                 // Leftward goes to the previous page and rightward to the next.
-                if(left == 3 && right == 0)
+                if(left >= 3 && right == 0)
                 {
                     if (NavigationPanel.PreviousIsValid)
                     {
@@ -328,7 +328,7 @@ namespace navigation
                         currentTouchDevices.Clear();
                     }    
                 }
-                else if (left == 0 && right == 3)
+                else if (left == 0 && right >= 3)
                 {
                     if (NavigationPanel.NextIsValid)
                     {
