@@ -95,7 +95,7 @@ namespace navigation.Contents
             }
 
             // Build feedback visual
-            var gResult = new ContentControl()
+            var cursorVisual = new ContentControl()
             {
                 Content = element.DataContext,
                 Style = FindResource("CursorStyle") as Style
@@ -118,7 +118,7 @@ namespace navigation.Contents
             var source = ItemsControl.ItemsControlFromItemContainer(element);
             var cursor = SurfaceDragDrop.BeginDragDrop(source,
                                              element,
-                                             gResult,
+                                             cursorVisual,
                                              element.DataContext,
                                              allTouches,
                                              DragDropEffects.Move
@@ -243,7 +243,7 @@ namespace navigation.Contents
                 }
 
                 // Build feedback visual
-                ContentControl gResult;
+                ContentControl cursorVisual;
      
                 if(element.Content is UserStory)
                 {
@@ -253,7 +253,7 @@ namespace navigation.Contents
                         return;
                     }
                     story.DraggedElement = element;
-                    gResult = new ContentControl()
+                    cursorVisual = new ContentControl()
                     {
                         Content = element.DataContext,
                         Style = FindResource("ScatterCursorStyle") as Style
@@ -267,7 +267,7 @@ namespace navigation.Contents
                         return;
                     }
                     task.DraggedElement = element;
-                    gResult = new ContentControl()
+                    cursorVisual = new ContentControl()
                     {
                         Content = element.DataContext,
                         Style = FindResource("ScatterTaskCursorStyle") as Style  
@@ -287,7 +287,7 @@ namespace navigation.Contents
                 var source = ItemsControl.ItemsControlFromItemContainer(element);
                 var cursor = SurfaceDragDrop.BeginDragDrop(source,
                                          element,
-                                         gResult,
+                                         cursorVisual,
                                          element.DataContext,
                                          allTouches,
                                          DragDropEffects.Move
@@ -346,11 +346,11 @@ namespace navigation.Contents
                 if(e.Cursor.CurrentTarget.DataContext is UserStory)
                 {
                     var story = e.Cursor.CurrentTarget.DataContext as UserStory;
-                    var container1 = (ScatterViewItem)ScatterView.ItemContainerGenerator.ContainerFromItem(story);
+                    var oldContainer = (ScatterViewItem)ScatterView.ItemContainerGenerator.ContainerFromItem(story);
                     // The story is removed and re-added below, which builds a new container. Its
                     // placement is read first so it can be reapplied.
-                    var orientation = container1.Orientation;
-                    var center = container1.Center;
+                    var orientation = oldContainer.Orientation;
+                    var center = oldContainer.Center;
 
                     story.TaskList.Add(e.Cursor.Data as Task);
 

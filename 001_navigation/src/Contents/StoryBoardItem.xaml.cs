@@ -184,8 +184,8 @@ namespace navigation.Contents
         private void PlannedListBox_DragCanceled(object sender, SurfaceDragDropEventArgs e) {
             Console.WriteLine("cancel");
             foreach(Task t in PlannedListBox.Items){
-                SurfaceListBoxItem task = PlannedListBox.ItemContainerGenerator.ContainerFromItem(t) as SurfaceListBoxItem;
-                if (task != null && task.Visibility == Visibility.Hidden) task.Visibility = Visibility.Visible;
+                SurfaceListBoxItem container = PlannedListBox.ItemContainerGenerator.ContainerFromItem(t) as SurfaceListBoxItem;
+                if (container != null && container.Visibility == Visibility.Hidden) container.Visibility = Visibility.Visible;
             }
         }
 
@@ -200,8 +200,8 @@ namespace navigation.Contents
             // drop may have moved or removed its task.
             foreach (Task t in PlannedListBox.Items)
             {
-                SurfaceListBoxItem task = PlannedListBox.ItemContainerGenerator.ContainerFromItem(t) as SurfaceListBoxItem;
-                if (task != null && task.Visibility == Visibility.Hidden) task.Visibility = Visibility.Visible;
+                SurfaceListBoxItem container = PlannedListBox.ItemContainerGenerator.ContainerFromItem(t) as SurfaceListBoxItem;
+                if (container != null && container.Visibility == Visibility.Hidden) container.Visibility = Visibility.Visible;
             }
         }
 
@@ -210,8 +210,8 @@ namespace navigation.Contents
             Console.WriteLine("4");
             foreach (Task t in InProgressListBox.Items)
             {
-                SurfaceListBoxItem task = InProgressListBox.ItemContainerGenerator.ContainerFromItem(t) as SurfaceListBoxItem;
-                if (task != null && task.Visibility == Visibility.Hidden) task.Visibility = Visibility.Visible;
+                SurfaceListBoxItem container = InProgressListBox.ItemContainerGenerator.ContainerFromItem(t) as SurfaceListBoxItem;
+                if (container != null && container.Visibility == Visibility.Hidden) container.Visibility = Visibility.Visible;
             }
         }
         private void InProgressListBox_DragCompleted(object sender, SurfaceDragCompletedEventArgs e)
@@ -222,8 +222,8 @@ namespace navigation.Contents
             }
             foreach (Task t in InProgressListBox.Items)
             {
-                SurfaceListBoxItem task = InProgressListBox.ItemContainerGenerator.ContainerFromItem(t) as SurfaceListBoxItem;
-                if (task != null && task.Visibility == Visibility.Hidden) task.Visibility = Visibility.Visible;
+                SurfaceListBoxItem container = InProgressListBox.ItemContainerGenerator.ContainerFromItem(t) as SurfaceListBoxItem;
+                if (container != null && container.Visibility == Visibility.Hidden) container.Visibility = Visibility.Visible;
             }
         }
     
@@ -231,8 +231,8 @@ namespace navigation.Contents
         {
             foreach (Task t in DoneListBox.Items)
             {
-                SurfaceListBoxItem task = DoneListBox.ItemContainerGenerator.ContainerFromItem(t) as SurfaceListBoxItem;
-                if (task != null && task.Visibility == Visibility.Hidden) task.Visibility = Visibility.Visible;
+                SurfaceListBoxItem container = DoneListBox.ItemContainerGenerator.ContainerFromItem(t) as SurfaceListBoxItem;
+                if (container != null && container.Visibility == Visibility.Hidden) container.Visibility = Visibility.Visible;
             }
         }
         private void DoneListBox_DragCompleted(object sender, SurfaceDragCompletedEventArgs e) 
@@ -243,8 +243,8 @@ namespace navigation.Contents
             }
             foreach (Task t in DoneListBox.Items)
             {
-                SurfaceListBoxItem task = DoneListBox.ItemContainerGenerator.ContainerFromItem(t) as SurfaceListBoxItem;
-                if (task != null && task.Visibility == Visibility.Hidden) task.Visibility = Visibility.Visible;
+                SurfaceListBoxItem container = DoneListBox.ItemContainerGenerator.ContainerFromItem(t) as SurfaceListBoxItem;
+                if (container != null && container.Visibility == Visibility.Hidden) container.Visibility = Visibility.Visible;
             }
         }
 
