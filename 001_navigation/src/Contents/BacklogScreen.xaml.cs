@@ -158,7 +158,6 @@ namespace navigation.Contents
                     }
                     else
                     {
-                        var story = ProductBacklogItems[whichIndex];
                         ProductBacklogItems.RemoveAt(whichIndex);
                         ProductBacklogItems.Insert(whereToInsert,e.Cursor.Data as UserStory);
                     }
@@ -458,7 +457,6 @@ namespace navigation.Contents
                     }
                     else
                     {
-                        var story = SprintBacklogItems[whichIndex];
                         SprintBacklogItems.RemoveAt(whichIndex);
                         SprintBacklogItems.Insert(whereToInsert, e.Cursor.Data as UserStory);                  
                     }

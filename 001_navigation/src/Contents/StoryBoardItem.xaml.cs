@@ -275,7 +275,6 @@ namespace navigation.Contents
                 }
                 else 
                 {
-                    Task tempTask = this.PlannedItems[preIndex];
                     this.PlannedItems.RemoveAt(preIndex);
                     this.PlannedItems.Insert(k, e.Cursor.Data as Task);
                 }
@@ -319,7 +318,6 @@ namespace navigation.Contents
                 }
                 else 
                 {
-                    Task tempTask = this.InProgressItems[preIndex];
                     this.InProgressItems.RemoveAt(preIndex);
                     this.InProgressItems.Insert(k, e.Cursor.Data as Task);
                 }
@@ -357,7 +355,6 @@ namespace navigation.Contents
                 }
                 else 
                 {
-                    Task tempTask = this.DoneItems[preIndex];
                     this.DoneItems.RemoveAt(preIndex);
                     this.DoneItems.Insert(k, e.Cursor.Data as Task);
                 }
