@@ -84,7 +84,7 @@ namespace navigation.Contents
             while (dragItem == null && dragObject != null)
             {
                 // stop looking when SurfaceListBoxItem is found
-                if (!((dragItem = dragObject as SurfaceListBoxItem) == null))
+                if ((dragItem = dragObject as SurfaceListBoxItem) != null)
                 {
                     break;
                 }
@@ -266,8 +266,7 @@ namespace navigation.Contents
                 // stays a valid Insert index after one item is removed. With 4 cards, dragging
                 // index 1 onto index 3 leaves 3 cards and inserts at 3, so the card lands after
                 // the hovered one. Dragging index 3 onto index 1 places it before the hovered one.
-                if (k < 0 || k > this
-                    .PlannedListBox.Items.Count - 1)
+                if (k < 0 || k > this.PlannedListBox.Items.Count - 1)
                 {
                     Task tempTask = this.PlannedItems[preIndex];
                     this.PlannedItems.RemoveAt(preIndex);
@@ -285,8 +284,7 @@ namespace navigation.Contents
                 // A drop past the last card or on empty space appends. Removing the task from
                 // another column leaves this column's count unchanged, so k stays within 0..Count
                 // for Insert.
-                if (k < 0 || k > this
-                    .PlannedListBox.Items.Count - 1) k = this.PlannedListBox.Items.Count;
+                if (k < 0 || k > this.PlannedListBox.Items.Count - 1) k = this.PlannedListBox.Items.Count;
                 // The task is removed from its old column before it is inserted here, so it never
                 // sits in two columns at once.
                 if (this.InProgressItems.Contains(e.Cursor.Data as Task))
@@ -309,8 +307,7 @@ namespace navigation.Contents
                 k = GetListBoxItemCurrentIndex(this.InProgressListBox, e.Cursor.GetPosition);
                 int preIndex = this.InProgressItems.IndexOf(e.Cursor.Data as Task);
 
-                if (k < 0 || k > this
-                    .InProgressListBox.Items.Count - 1)
+                if (k < 0 || k > this.InProgressListBox.Items.Count - 1)
                 {
                     Task tempTask = this.InProgressItems[preIndex];
                     this.InProgressItems.RemoveAt(preIndex);
@@ -325,8 +322,7 @@ namespace navigation.Contents
             else
             {
                 k = GetListBoxItemCurrentIndex(this.InProgressListBox, e.Cursor.GetPosition);
-                if (k < 0 || k > this
-                    .InProgressListBox.Items.Count - 1) k = this.InProgressListBox.Items.Count;
+                if (k < 0 || k > this.InProgressListBox.Items.Count - 1) k = this.InProgressListBox.Items.Count;
                 if (this.PlannedItems.Contains(e.Cursor.Data as Task))
                 {
                     this.PlannedItems.Remove(e.Cursor.Data as Task);
@@ -346,8 +342,7 @@ namespace navigation.Contents
                 k = GetListBoxItemCurrentIndex(this.DoneListBox, e.Cursor.GetPosition);
                 int preIndex = this.DoneItems.IndexOf(e.Cursor.Data as Task);
 
-                if (k < 0 || k > this
-                    .DoneListBox.Items.Count - 1)
+                if (k < 0 || k > this.DoneListBox.Items.Count - 1)
                 {
                     Task tempTask = this.DoneItems[preIndex];
                     this.DoneItems.RemoveAt(preIndex);
@@ -362,8 +357,7 @@ namespace navigation.Contents
             else
             {
                 k = GetListBoxItemCurrentIndex(this.DoneListBox, e.Cursor.GetPosition);
-                if (k < 0 || k > this
-                    .DoneListBox.Items.Count - 1) k = this.DoneListBox.Items.Count;
+                if (k < 0 || k > this.DoneListBox.Items.Count - 1) k = this.DoneListBox.Items.Count;
                 if (this.PlannedItems.Contains(e.Cursor.Data as Task))
                 {
                     this.PlannedItems.Remove(e.Cursor.Data as Task);
