@@ -170,9 +170,9 @@ namespace navigation.Contents
 
                     // A story from the canvas leaves it here. A story from the sprint list is
                     // removed by SprintBacklog_DragCompleted.
-                    if (ScatterView.Items.Contains(e.Cursor.Data as UserStory))
+                    if (ScatterView.Items.Contains(e.Cursor.Data))
                     {
-                        ScatterView.Items.Remove(e.Cursor.Data as UserStory);
+                        ScatterView.Items.Remove(e.Cursor.Data);
                     }
                     ProductBacklogItems.Insert(whereToInsert, e.Cursor.Data as UserStory);
                 }
@@ -404,7 +404,7 @@ namespace navigation.Contents
                 if (e.Cursor.Effects == DragDropEffects.Move)
                 {
                     if(e.Cursor.CurrentTarget == ProductBacklog || e.Cursor.CurrentTarget == SprintBacklog)
-                        ScatterView.Items.Remove(e.Cursor.Data as UserStory);
+                        ScatterView.Items.Remove(e.Cursor.Data);
                 }
             }
             else
@@ -466,9 +466,9 @@ namespace navigation.Contents
                     if (whereToInsert < 0 || whereToInsert > SprintBacklog.Items.Count - 1)
                         whereToInsert = SprintBacklog.Items.Count;
 
-                    if (ScatterView.Items.Contains(e.Cursor.Data as UserStory))
+                    if (ScatterView.Items.Contains(e.Cursor.Data))
                     {
-                        ScatterView.Items.Remove(e.Cursor.Data as UserStory);
+                        ScatterView.Items.Remove(e.Cursor.Data);
                     }
                     // Only stories entering from elsewhere change state, and only Red becomes
                     // Yellow. Reorders within the sprint keep their state.
