@@ -164,8 +164,8 @@ namespace navigation
         /// </summary>
         public void Startup()
         {
-            Storyboard s1 = Resources["ShowActivated"] as Storyboard;
-            s1.Begin(this);
+            Storyboard showActivated = Resources["ShowActivated"] as Storyboard;
+            showActivated.Begin(this);
         }
        
         /// <summary>
